@@ -14,27 +14,28 @@ namespace ZentaRa
         {
             // Multiselect lets one import combine several pepXML files, and the filter's first
             // entry matches any .xml file, not only pepXML ones.
-            var openFileDialog = new OpenFileDialog
+            using (var openFileDialog = new OpenFileDialog
             {
                 Filter = "Peaks PepXml (*.xml) | *.xml|All files (*.*)|*.*",
                 Title = "Import search results",
                 Multiselect = true,
                 SupportMultiDottedExtensions = true,
-            };
-
-            var result = openFileDialog.ShowDialog();
-            if (result != DialogResult.OK)
+            })
             {
-                // A cancelled dialog returns null, not an empty sequence, so callers must check
-                // for null.
-                return null;
-            }
+                var result = openFileDialog.ShowDialog();
+                if (result != DialogResult.OK)
+                {
+                    // A cancelled dialog returns null, not an empty sequence, so callers must check
+                    // for null.
+                    return null;
+                }
 
-            var fileNames = openFileDialog.FileNames;
-            // Each query's title comes from PepXmlQueryTitleReader, which matches hits to spectra
-            // by run name, scan and charge.
-            var hitsImporter = new HitsImporter(new PeaksPepXmlReader(new PepXmlQueryTitleReader()));
-            return hitsImporter.Import(fileNames);
+                var fileNames = openFileDialog.FileNames;
+                // Each query's title comes from PepXmlQueryTitleReader, which matches hits to spectra
+                // by run name, scan and charge.
+                var hitsImporter = new HitsImporter(new PeaksPepXmlReader(new PepXmlQueryTitleReader()));
+                return hitsImporter.Import(fileNames);
+            }
         }
     }
 }
