@@ -9,9 +9,9 @@ namespace ZentaRa
 {
     public class PepXmlQueryTitleReader : IPepXmlQueryTitleReader
     {
-        private static readonly XName startScanAttribute = (XName)"start_scan";
-        private static readonly XName endScanAttribute = (XName)"end_scan";
-        private static readonly XName assumedChargeAttribute = (XName)"assumed_charge";
+        private static readonly XName startScanAttribute = "start_scan";
+        private static readonly XName endScanAttribute = "end_scan";
+        private static readonly XName assumedChargeAttribute = "assumed_charge";
 
         private readonly SpectrumAttributePepXmlQueryTitleReader spectrumAttributeReader = new SpectrumAttributePepXmlQueryTitleReader();
 
