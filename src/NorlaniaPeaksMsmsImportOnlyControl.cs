@@ -22,19 +22,17 @@ namespace ZentaRa
                 SupportMultiDottedExtensions = true,
             })
             {
-                var result = openFileDialog.ShowDialog();
-                if (result != DialogResult.OK)
+                if (openFileDialog.ShowDialog() != DialogResult.OK)
                 {
                     // A cancelled dialog returns null, not an empty sequence, so callers must check
                     // for null.
                     return null;
                 }
 
-                var fileNames = openFileDialog.FileNames;
                 // Each query's title comes from PepXmlQueryTitleReader, which matches hits to spectra
                 // by run name, scan and charge.
                 var hitsImporter = new HitsImporter(new PeaksPepXmlReader(new PepXmlQueryTitleReader()));
-                return hitsImporter.Import(fileNames);
+                return hitsImporter.Import(openFileDialog.FileNames);
             }
         }
     }
